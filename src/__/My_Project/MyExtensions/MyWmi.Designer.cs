@@ -1,0 +1,17 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using Microsoft.VisualBasic;
+
+namespace SptLink.My
+{
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    [GeneratedCode("MyTemplate", "8.0.0.0")]
+    class MyComputer : Microsoft.VisualBasic.Devices.Computer
+    {
+        [EditorBrowsable(EditorBrowsableState.Never), DebuggerHidden]
+        public MyComputer() : base()
+        {
+        }
+    }
+}
