@@ -56,10 +56,10 @@ namespace SptLink
             string TempStr = "";
             IsBak = 0L;
             Count = 0L;
-            if (System.IO.File.Exists(MyWorkDir + "\\" + FileName2))
-                FileSystem.Kill(MyWorkDir + "\\" + FileName2);
-            FileSystem.FileOpen(1, MyWorkDir + "\\" + FileName1, OpenMode.Input);
-            FileSystem.FileOpen(2, MyWorkDir + "\\" + FileName2, OpenMode.Binary);
+            if (System.IO.File.Exists(MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2))
+                FileSystem.Kill(MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2);
+            FileSystem.FileOpen(1, MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName1, OpenMode.Input);
+            FileSystem.FileOpen(2, MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2, OpenMode.Binary);
 
             while (!FileSystem.EOF(1))
             {
