@@ -56,14 +56,14 @@ namespace SptLink
             string TempStr = "";
             IsBak = 0L;
             Count = 0L;
-            if (System.IO.File.Exists(MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2))
-                FileSystem.Kill(MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2);
-            FileSystem.FileOpen(1, MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName1, OpenMode.Input);
-            FileSystem.FileOpen(2, MyWorkDir + System.IO.Path.DirectorySeparatorChar + FileName2, OpenMode.Binary);
+            if (System.IO.File.Exists(System.IO.Path.Combine(MyWorkDir, FileName2)))
+                FileSystem.Kill(System.IO.Path.Combine(MyWorkDir, FileName2));
+            FileSystem.FileOpen(1, System.IO.Path.Combine(MyWorkDir, FileName1), OpenMode.Input);
+            FileSystem.FileOpen(2, System.IO.Path.Combine(MyWorkDir, FileName2), OpenMode.Binary);
 
             while (!FileSystem.EOF(1))
             {
-                FileSystem.Input(1, ref Line0);
+                Line0 = FileSystem.LineInput(1).Trim();
                 Position = Strings.InStr(Line0, "@", CompareMethod.Text);
 
                 if (Position != 0L)
@@ -72,6 +72,11 @@ namespace SptLink
                 Position = Strings.InStr(Line0, ":", CompareMethod.Text);
                 if (Position != 0L)
                 {
+                    if (ASMCount == ASMPos.Length)
+                    {
+                        Array.Resize(ref ASMPos, ASMPos.Length * 2);
+                        Array.Resize(ref ASMName, ASMName.Length * 2);
+                    }
                     ASMPos[checked((int)ASMCount)] = FileSystem.LOF(2) + 1L;
                     ASMName[checked((int)ASMCount)] = Strings.Left(Line0, checked((int)(Position - 1L)));
                     ASMCount = checked(ASMCount + 1L);
@@ -82,6 +87,11 @@ namespace SptLink
 
                     if (Position != 0L)
                     {
+                        if (RefCount == RefPos.Length)
+                        {
+                            Array.Resize(ref RefPos, RefPos.Length * 2);
+                            Array.Resize(ref RefName, RefName.Length * 2);
+                        }
                         RefPos[checked((int)RefCount)] = FileSystem.LOF(2) + 1L;
                         SPos = 0;
                         FileSystem.FilePut(2, SPos);

@@ -45,13 +45,16 @@ namespace SptLink.Tests
         public void LinksLabelsNumbersAndText()
         {
             System.IO.File.WriteAllText(System.IO.Path.Combine(WorkDir, "prog.spt"),
-                "start:\r\n1\r\n-2\r\nhello&\r\nend;\r\nstart;\r\n@ a comment\r\n7@ trailing\r\nend:\r\n99\r\n");
+                "start:\r\n1\r\n-2\r\nhello&\r\nend;\r\nstart;\r\n@ a comment\r\n7@ trailing\r\nend:\r\n99\r\nsay \"hi\", you&\r\n");
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(WorkDir, "prog.bin"), new byte[64]);
             int ExitCode;
             Assert.Contains("编译成功!", Run(out ExitCode, "prog.spt", "prog.bin"));
             Assert.Equal(1, ExitCode);
-            Assert.Equal(Convert.FromHexString("01000000feffffff68656c6c6f001a000000000000000700000063000000"),
+            Assert.Equal(Convert.FromHexString("01000000feffffff68656c6c6f001a00000000000000070000006300000073617920226869222c20796f7500"),
                 System.IO.File.ReadAllBytes(System.IO.Path.Combine(WorkDir, "prog.bin")));
+            Run(out ExitCode, System.IO.Path.Combine(WorkDir, "prog.spt"), System.IO.Path.Combine(WorkDir, "abs.bin"));
+            Assert.Equal(System.IO.File.ReadAllBytes(System.IO.Path.Combine(WorkDir, "prog.bin")),
+                System.IO.File.ReadAllBytes(System.IO.Path.Combine(WorkDir, "abs.bin")));
         }
 
         [Fact]
