@@ -44,7 +44,7 @@ namespace SptLink
         public static void ChangeFile(string FileName1, string FileName2)
         {
             string Line0 = "";
-            long Count, Position, IsBak;
+            long ASMIndex, Position, RefIndex;
             int SPos = 0;
             long[] ASMPos = new long[1001];
             string[] ASMName = new string[1001];
@@ -54,8 +54,8 @@ namespace SptLink
             long RefCount = 0;
             long TempInt;
             string TempStr = "";
-            IsBak = 0L;
-            Count = 0L;
+            RefIndex = 0L;
+            ASMIndex = 0L;
             if (System.IO.File.Exists(System.IO.Path.Combine(MyWorkDir, FileName2)))
                 FileSystem.Kill(System.IO.Path.Combine(MyWorkDir, FileName2));
             FileSystem.FileOpen(1, System.IO.Path.Combine(MyWorkDir, FileName1), OpenMode.Input);
@@ -135,26 +135,26 @@ namespace SptLink
 
             for (; ; )
             {
-                if (!(IsBak < RefCount))
+                if (!(RefIndex < RefCount))
                     break;
 
-                Count = 0L;
+                ASMIndex = 0L;
                 while (true)
                 {
-                    if (!(Count < ASMCount))
+                    if (!(ASMIndex < ASMCount))
                         break;
 
-                    if (Operators.CompareString(RefName[checked((int)IsBak)], ASMName[checked((int)Count)], false) == 0)
+                    if (Operators.CompareString(RefName[checked((int)RefIndex)], ASMName[checked((int)ASMIndex)], false) == 0)
                     {
-                        FileSystem.Seek(2, RefPos[checked((int)IsBak)]);
-                        SPos = checked((int)(ASMPos[checked((int)Count)] - 1L));
+                        FileSystem.Seek(2, RefPos[checked((int)RefIndex)]);
+                        SPos = checked((int)(ASMPos[checked((int)ASMIndex)] - 1L));
                         FileSystem.FilePut(2, SPos);
                     }
 
-                    Count = checked(Count + 1L);
+                    ASMIndex = checked(ASMIndex + 1L);
                 }
 
-                IsBak = checked(IsBak + 1L);
+                RefIndex = checked(RefIndex + 1L);
             }
 
             FileSystem.FileClose(new int[] { 1 });
