@@ -52,8 +52,6 @@ namespace SptLink
             long[] RefPos = new long[1001];
             string[] RefName = new string[1001];
             long RefCount = 0;
-            long TempInt;
-            string TempStr = "";
             RefIndex = 0L;
             ASMIndex = 0L;
             if (System.IO.File.Exists(System.IO.Path.Combine(MyWorkDir, FileName2)))
@@ -106,14 +104,12 @@ namespace SptLink
                             Line0 = Strings.Left(Line0, checked((int)(Position - 1L)));
                             if (Strings.Len(Line0) != 0L)
                             {
-                                TempStr = Line0 + '\0';
-                                FileSystem.FilePut(2, TempStr, -1L, false);
+                                FileSystem.FilePut(2, Line0 + '\0', -1L, false);
                             }
                         }
                         else if (Strings.Len(Line0) != 0L)
                         {
-                            TempInt = Conversions.ToLong(IsNumber(Line0));
-                            switch (TempInt)
+                            switch (Conversions.ToLong(IsNumber(Line0)))
                             {
                                 case 1:
                                     {
@@ -144,7 +140,7 @@ namespace SptLink
                     if (!(ASMIndex < ASMCount))
                         break;
 
-                    if (Operators.CompareString(RefName[checked((int)RefIndex)], ASMName[checked((int)ASMIndex)], false) == 0)
+                    if (RefName[checked((int)RefIndex)] == ASMName[checked((int)ASMIndex)])
                     {
                         FileSystem.Seek(2, RefPos[checked((int)RefIndex)]);
                         SPos = checked((int)(ASMPos[checked((int)ASMIndex)] - 1L));
@@ -157,8 +153,8 @@ namespace SptLink
                 RefIndex = checked(RefIndex + 1L);
             }
 
-            FileSystem.FileClose(new int[] { 1 });
-            FileSystem.FileClose(new int[] { 2 });
+            FileSystem.FileClose(1);
+            FileSystem.FileClose(2);
         }
 
         public static string IsNumber(string Text)
@@ -176,16 +172,16 @@ namespace SptLink
                     }
                     else
                     {
-                        return Conversions.ToString(0);
+                        return "0";
                     }
                 }
             }
-            if (Operators.CompareString(Text, "", false) == 0)
+            if (Strings.Len(Text) == 0)
             {
-                return Conversions.ToString(0);
+                return "0";
             }
 
-            return Conversions.ToString(1);
+            return "1";
         }
     }
 }
